@@ -151,7 +151,7 @@ namespace talmenia
 
         private void button1_Click(object sender, System.EventArgs e)
         {
-            System.Windows.Forms.Application.Exit();
+            Environment.Exit(0);
         }
 
 

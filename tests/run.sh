@@ -1,0 +1,44 @@
+#!/usr/bin/env bash
+# Builds the stand-in and talmenia, then runs talmenia.exe as a process, in a copy of its output
+# folder, on documents made here.
+cd "$(dirname "$0")/.." || exit 2
+gcc -shared -fPIC -o stubs/ole32/libole32.so stubs/ole32/ole32.c || exit 2
+dotnet build -c Release -nologo -v q 001_talmenia/src/talmenia || exit 2
+export MONO_IOMAP=all MONO_REGISTRY_PATH=$PWD/stubs/registry LD_LIBRARY_PATH=$PWD/stubs/ole32
+
+pass=0 fail=0
+check() {
+    if [ "$2" == "$3" ]; then pass=$((pass + 1)); else
+        fail=$((fail + 1)); printf 'FAIL: %s\n--- expected:\n%s\n--- got:\n%s\n' "$1" "$3" "$2"
+    fi
+}
+W=$(mktemp -d) && trap 'rm -rf "$W"' EXIT
+T=$W/talmenia
+cp -r 001_talmenia/src/talmenia/bin/Release/net48 "$T"
+printf 'first line\nsecond line\n' > "$W/a.txt"
+cp tests/hello.pdf "$W/h.pdf"
+echo text > "$W/c.xyz"
+
+# talmenia: one pass with job line $1 (none when empty); prints its output, exit code and the
+# marker if it stays.
+talmenia() {
+    [ -n "$1" ] && echo "$1" > "$T/pdf2.txt"
+    xvfb-run -a mono "$T/talmenia.exe" 2>&1
+    echo "exit $?"
+    [ -e "$T/talmeniarunning.txt" ] && echo marker
+}
+check "talmenia reads a .txt document into the named output file" \
+    "$(talmenia "$W/a.txt|x|$W/out.txt"; cat "$W/out.txt")" \
+    "exit 0"$'\n'"$W/a.txt||first line"$'\nsecond line\n~~~~~!'
+check "talmenia reads a .pdf document" \
+    "$(talmenia "$W/h.pdf|x|$W/pdf.txt"; cat "$W/pdf.txt")" \
+    "exit 0"$'\n'"$W/h.pdf||Hello PDF"$'\n\n\f~~~~~!'
+check "talmenia appends to pdfinfox.txt; no filter, or a document it can't load, reads as Unable to Read File" \
+    "$(talmenia "$W/a.txt|x"; talmenia "$W/c.xyz|x"; talmenia "$W/gone.txt"; cat "$T/pdfinfox.txt")" \
+    $'exit 0\nexit 0\nexit 0\n'"$W/a.txt||first line"$'\nsecond line\n~~~~~!\n'"$W/c.xyz||Unable to Read File~~~~~!"$'\n'"$W/gone.txt||Unable to Read File~~~~~!"
+rm "$T/pdf2.txt" "$T/pdfinfox.txt"
+check "talmenia without pdf2.txt exits, writes nothing and leaves its marker" \
+    "$(talmenia ""; ls "$T" | grep -c pdf)" $'exit 0\nmarker\n0'
+
+echo "$pass passed, $fail failed"
+[ "$fail" -eq 0 ]
