@@ -34,6 +34,8 @@ namespace IFilter
                 : ReadDefault(@"CLSID\" + handler + @"\PersistentAddinsRegistered\" + IFilterIID);
             if (filterclass == null)
                 return null;
+            Globals.Pos.Setdllname(ReadDefault(@"CLSID\" + filterclass + @"\InprocServer32"));
+            Globals.Pos.Setpclass(filterclass);
 
             IFilter filter = null;
             try

@@ -52,7 +52,7 @@ namespace talmenia
                 }
                 // Loading happens here, before the two result files are written from values this
                 // reader sets.
-                melmevan.IFilter.FilterReader EQW1 = new melmevan.IFilter.FilterReader(dllname);
+                IFilter.FilterReader EQW1 = new IFilter.FilterReader(dllname);
 
                 string CLPath2 = Globals1.Pos1.getchladdress() + "\\dllname.txt";
                 if (File.Exists(CLPath2))
@@ -77,7 +77,6 @@ namespace talmenia
                     outputFile.Close();
                 }
                 Globals.Pos.Setalldone(true);
-                string drv = Environment.SystemDirectory.ToString().Substring(0, 2);
 
                 Environment.Exit(0);
             }
