@@ -28,7 +28,7 @@ PDF_FILTER='libole32.so;{EA87FCE4-FF81-47C7-9796-A7B37D998124};'
 # marker if it stays.
 talmenia() {
     [ -n "$1" ] && echo "$1" > "$T/pdf2.txt"
-    xvfb-run -a mono "$T/talmenia.exe" 2>&1
+    xvfb-run -a mono "$T/talmenia.exe" 2> /dev/null
     echo "exit $?"
     [ -e "$T/talmeniarunning.txt" ] && echo marker
 }

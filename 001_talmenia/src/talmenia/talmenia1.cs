@@ -89,8 +89,9 @@ namespace talmenia
 
                 using (System.IO.StreamReader filechl2 = new System.IO.StreamReader(addresschl, System.Text.Encoding.Default))
                 {
-                    // Only the first line of the job file is used; field 0 is the document path.
-                    string lineworkchl = filechl2.ReadLine();
+                    // Only the first line of the job file is used; field 0 is the document path. An empty
+                    // job file reads as an empty path.
+                    string lineworkchl = filechl2.ReadLine() ?? "";
                     string[] bufferchl2 =
                     lineworkchl.Split(new Char[] { '|' });
 

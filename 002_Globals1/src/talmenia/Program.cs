@@ -26,8 +26,8 @@ namespace talmenia
                 string newpdfname;
                 using (StreamReader pdfinfo = new StreamReader(pdfname, System.Text.Encoding.Default))
                 {
-                    // An empty request file gives null here, and the Split below would then throw.
-                    s = pdfinfo.ReadLine();
+                    // An empty request file reads as an empty line.
+                    s = pdfinfo.ReadLine() ?? "";
                     char[] delimiterChars = { '|' };
                     string[] words = s.Split(delimiterChars);
                     // Only the first '|' field is used as the library name; a line with no '|'
