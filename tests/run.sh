@@ -38,16 +38,16 @@ check "talmenia reads a .txt document into the named output file" \
 check "talmenia reads a .pdf document" \
     "$(talmenia "$W/h.pdf|x|$W/pdf.txt"; cat "$W/pdf.txt")" \
     "exit 0"$'\n'"$W/h.pdf||Hello PDF"$'\n\n\f~~~~~!'
-check "talmenia appends to pdfinfox.txt; no filter, or a document it can't load, reads as Unable to Read File" \
-    "$(talmenia "$W/a.txt|x"; talmenia "$W/c.xyz|x"; talmenia "$W/gone.txt"; cat "$T/pdfinfox.txt")" \
-    $'exit 0\nexit 0\nexit 0\n'"$W/a.txt||first line"$'\nsecond line\n~~~~~!\n'"$W/c.xyz||Unable to Read File~~~~~!"$'\n'"$W/gone.txt||Unable to Read File~~~~~!"
+check "talmenia appends to pdfinfox.txt; no filter, a document it can't load, or an empty pdf2.txt, reads as Unable to Read File" \
+    "$(talmenia "$W/a.txt|x"; talmenia "$W/c.xyz|x"; talmenia "$W/gone.txt"; : > "$T/pdf2.txt"; talmenia ""; cat "$T/pdfinfox.txt")" \
+    $'exit 0\nexit 0\nexit 0\nexit 0\n'"$W/a.txt||first line"$'\nsecond line\n~~~~~!\n'"$W/c.xyz||Unable to Read File~~~~~!"$'\n'"$W/gone.txt||Unable to Read File~~~~~!"$'\n||Unable to Read File~~~~~!'
 rm "$T/pdf2.txt" "$T/pdfinfox.txt"
 check "talmenia without pdf2.txt exits, writes nothing and leaves its marker" \
     "$(talmenia ""; ls "$T" | grep -c pdf)" $'exit 0\nmarker\n0'
 
 # melmevan: one pass with job line $1; prints its output, exit code and both result files.
 melmevan() {
-    echo "$1" > "$M/pdf2.txt"
+    echo -n "$1" > "$M/pdf2.txt"
     mono "$M/melmevan.exe" 2>&1
     echo "exit $?"
     cat "$M/dllname.txt" "$M/dllpclass.txt" | tr '\n' ';'
@@ -55,8 +55,8 @@ melmevan() {
 check "melmevan reports the .txt filter" "$(melmevan "$W/a.txt|x|y")" "exit 0"$'\n'"$TXT_FILTER"
 check "melmevan reports the .pdf filter through its ProgID, replacing both files" \
     "$(melmevan "$W/h.pdf|x|y" > /dev/null; melmevan "$W/h.pdf|x|y")" "exit 0"$'\n'"$PDF_FILTER"
-check "melmevan with no filter, or no extension, writes an empty line to each file" \
-    "$(melmevan "$W/c.xyz|x|y"; melmevan "$W/a|x|y")" $'exit 0\n;;exit 0\n;;'
+check "melmevan with no filter, no extension or an empty pdf2.txt writes an empty line to each file" \
+    "$(melmevan "$W/c.xyz|x|y"; melmevan "$W/a|x|y"; melmevan "")" $'exit 0\n;;exit 0\n;;exit 0\n;;'
 
 echo "$pass passed, $fail failed"
 [ "$fail" -eq 0 ]
