@@ -78,71 +78,67 @@ namespace talmenia
         private void talmenia1_Load(object sender, System.EventArgs e)
         {
             
-            string smallword2 = "";
-            string addresschl = Globals1.Pos1.getchladdress() + @"\pdf2.txt";
+            string documentPath = "";
+            string jobFile = Globals1.Pos1.getchladdress() + @"\pdf2.txt";
             
-            if (System.IO.File.Exists(addresschl))
+            if (System.IO.File.Exists(jobFile))
             {
 
-                string addressdir = "";
+                string outputPath = "";
 
 
-                using (System.IO.StreamReader filechl2 = new System.IO.StreamReader(addresschl, System.Text.Encoding.Default))
+                using (System.IO.StreamReader jobReader = new System.IO.StreamReader(jobFile, System.Text.Encoding.Default))
                 {
                     // Only the first line of the job file is used; field 0 is the document path. An empty
                     // job file reads as an empty path.
-                    string lineworkchl = filechl2.ReadLine() ?? "";
-                    string[] bufferchl2 =
-                    lineworkchl.Split(new Char[] { '|' });
+                    string jobLine = jobReader.ReadLine() ?? "";
+                    string[] fields =
+                    jobLine.Split(new Char[] { '|' });
 
-                    smallword2 = bufferchl2[0];
+                    documentPath = fields[0];
                     // With more than two fields, the third names the output file; otherwise
                     // records go to pdfinfox.txt in the executable's folder.
-                    if ((bufferchl2.Length > 2) && (  bufferchl2[1] != null) )
+                    if ((fields.Length > 2) && (  fields[1] != null) )
                     {
-                        addressdir = bufferchl2[2];
+                        outputPath = fields[2];
                     }
                     else
                     {
-                         addressdir = Globals1.Pos1.getchladdress() + @"\pdfinfox.txt";
+                         outputPath = Globals1.Pos1.getchladdress() + @"\pdfinfox.txt";
                     }
-                    filechl2.Close();
+                    jobReader.Close();
                 }
             
 
-                string mystrtestchl = "";
-                string testworkingnow = "";
+                string text = "";
+                string record = "";
 
 
-                TextReader tr2 = new IFilter.FilterReader(smallword2);
-              using ( tr2)
+                using (TextReader reader = new IFilter.FilterReader(documentPath))
                 {
-                    mystrtestchl = tr2.ReadToEnd();
-                    tr2.Dispose();
-                    tr2.Close();
-                    TextReader.Null.Dispose();
+                    text = reader.ReadToEnd();
                     // An empty extraction still yields a record with a fixed message as its body.
-                    if ((mystrtestchl == "")|| (mystrtestchl== null))
-                     mystrtestchl = "Unable to Read File";
+                    if ((text == "")|| (text== null))
+                     text = "Unable to Read File";
                     // Each record is path, "||", text, then "~~~~~!", e.g. "a.pdf||hello~~~~~!".
-                    testworkingnow = testworkingnow + smallword2 + "||" +
-                        mystrtestchl + "~~~~~!";
+                    record = documentPath + "||" +
+                        text + "~~~~~!";
 
                 }
                  
          {
                     // Appending keeps earlier records and creates the file when absent.
-                    using (System.IO.StreamWriter file22 = new System.IO.StreamWriter(addressdir, true))
+                    using (System.IO.StreamWriter output = new System.IO.StreamWriter(outputPath, true))
                     {
-                        file22.WriteLine(testworkingnow);
-                        file22.Close();
+                        output.WriteLine(record);
+                        output.Close();
                     }
 
                     // The running marker is removed only after the record is written, and only
                     // when a job file existed.
-                    string addresschlx = Globals1.Pos1.getchladdress() + @"\talmeniarunning.txt";
-                    if (System.IO.File.Exists(addresschlx))
-                        System.IO.File.Delete(addresschlx);
+                    string markerFile = Globals1.Pos1.getchladdress() + @"\talmeniarunning.txt";
+                    if (System.IO.File.Exists(markerFile))
+                        System.IO.File.Delete(markerFile);
                 }
             }
             // Load always ends here, whether or not a job file was found, so the hidden form exits
