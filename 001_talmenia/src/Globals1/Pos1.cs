@@ -1,20 +1,20 @@
 namespace Globals1 
 {
     /// <summary>
-    /// Process-wide static paths; getchladdress returns null until Main sets it.
+    /// Process-wide static paths; getexefolder returns null until Main sets it.
     /// </summary>
     public class Pos1
     {
-        private static string chladdress;
+        private static string exefolder;
 
-        public static string getchladdress()
+        public static string getexefolder()
         {
-            return chladdress;
+            return exefolder;
         }
 
-        public static void Setchladdress(string value)
+        public static void Setexefolder(string value)
         {
-            chladdress = value; 
+            exefolder = value; 
         }
 
         private  static string gdiaddress;

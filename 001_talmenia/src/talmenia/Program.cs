@@ -15,19 +15,19 @@ namespace talmenia
         [MTAThread]
         static void Main()
         {
-            string v = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string folder = System.Reflection.Assembly.GetExecutingAssembly().Location;
 
-            StringBuilder sb = new StringBuilder(v);
+            StringBuilder sb = new StringBuilder(folder);
 
             // Stripping the file name leaves the folder path with its trailing backslash.
-            v = sb.Replace("talmenia.exe", "").ToString();
+            folder = sb.Replace("talmenia.exe", "").ToString();
 
-            Globals1.Pos1.Setchladdress(v);
+            Globals1.Pos1.Setexefolder(folder);
 
 
             // This marker exists while the helper runs; the form deletes it after writing its
             // output.
-            using (StreamWriter sw = File.CreateText(Globals1.Pos1.getchladdress() + @"\talmeniarunning.txt"))
+            using (StreamWriter sw = File.CreateText(Globals1.Pos1.getexefolder() + @"\talmeniarunning.txt"))
             {
                 sw.Write(" ");
 

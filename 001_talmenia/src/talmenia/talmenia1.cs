@@ -79,7 +79,7 @@ namespace talmenia
         {
             
             string documentPath = "";
-            string jobFile = Globals1.Pos1.getchladdress() + @"\pdf2.txt";
+            string jobFile = Globals1.Pos1.getexefolder() + @"\pdf2.txt";
             
             if (System.IO.File.Exists(jobFile))
             {
@@ -104,7 +104,7 @@ namespace talmenia
                     }
                     else
                     {
-                         outputPath = Globals1.Pos1.getchladdress() + @"\pdfinfox.txt";
+                         outputPath = Globals1.Pos1.getexefolder() + @"\pdfinfox.txt";
                     }
                     jobReader.Close();
                 }
@@ -136,7 +136,7 @@ namespace talmenia
 
                     // The running marker is removed only after the record is written, and only
                     // when a job file existed.
-                    string markerFile = Globals1.Pos1.getchladdress() + @"\talmeniarunning.txt";
+                    string markerFile = Globals1.Pos1.getexefolder() + @"\talmeniarunning.txt";
                     if (System.IO.File.Exists(markerFile))
                         System.IO.File.Delete(markerFile);
                 }

@@ -3,19 +3,19 @@ namespace Globals1
     public class Pos1
     {
         /// <summary>
-        /// Static, so every caller shares one folder path; it stays null until Setchladdress is
+        /// Static, so every caller shares one folder path; it stays null until Setexefolder is
         /// called.
         /// </summary>
-        private static string chladdress;
+        private static string exefolder;
         private static string gdiaddress;
-        public static string getchladdress()
+        public static string getexefolder()
         {
-            return chladdress;
+            return exefolder;
         }
 
-        public static void Setchladdress(string value)
+        public static void Setexefolder(string value)
         {
-            chladdress = value;
+            exefolder = value;
         }
         public static string getgdiaddress()
         {

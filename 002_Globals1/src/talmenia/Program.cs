@@ -14,11 +14,11 @@ namespace talmenia
             // folder path with its trailing backslash.
             sb.Replace("melmevan.exe", "");
             folder = sb.ToString();
-            Globals1.Pos1.Setchladdress(folder);
+            Globals1.Pos1.Setexefolder(folder);
             string documentPath = "";
             // The folder already ends in a backslash, so this path holds a doubled separator,
             // which Windows path handling accepts.
-            string jobFile = Globals1.Pos1.getchladdress() + "\\pdf2.txt";
+            string jobFile = Globals1.Pos1.getexefolder() + "\\pdf2.txt";
             if (File.Exists(jobFile))
             {
                 string jobLine = "";
@@ -39,12 +39,12 @@ namespace talmenia
                         }
                         else
                         {
-                            outputPath = Globals1.Pos1.getchladdress() + "\\pdfsearch.txt";
+                            outputPath = Globals1.Pos1.getexefolder() + "\\pdfsearch.txt";
                         }
                     }
                     else
                     {
-                        outputPath = Globals1.Pos1.getchladdress() + "\\pdfsearch.txt";
+                        outputPath = Globals1.Pos1.getexefolder() + "\\pdfsearch.txt";
                     }
                     jobReader.Close();
                 }
@@ -52,7 +52,7 @@ namespace talmenia
                 // reader sets.
                 IFilter.FilterReader reader = new IFilter.FilterReader(documentPath);
 
-                string resultFile = Globals1.Pos1.getchladdress() + "\\dllname.txt";
+                string resultFile = Globals1.Pos1.getexefolder() + "\\dllname.txt";
                 if (File.Exists(resultFile))
                 {
                     // Deleting first makes the append-mode writer below start from an empty file.
@@ -64,7 +64,7 @@ namespace talmenia
                     outputFile.Close();
                 }
 
-                resultFile = Globals1.Pos1.getchladdress() + "\\dllpclass.txt";
+                resultFile = Globals1.Pos1.getexefolder() + "\\dllpclass.txt";
                 if (File.Exists(resultFile))
                 {
                     File.Delete(resultFile);
